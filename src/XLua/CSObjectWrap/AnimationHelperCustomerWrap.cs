@@ -1,0 +1,124 @@
+#if USE_UNI_LUA
+using LuaAPI = UniLua.Lua;
+using RealStatePtr = UniLua.ILuaState;
+using LuaCSFunction = UniLua.CsFunction;
+#else
+using LuaAPI = XLua.LuaDLL.Lua;
+using RealStatePtr = System.IntPtr;
+using LuaCSFunction = XLua.LuaDLL.lua_CSFunction;
+#endif
+
+using System;
+
+
+namespace XLua.CSObjectWrap
+{
+    public class AnimationHelperCustomerWrap
+    {
+        public static void __Register(RealStatePtr L)
+        {
+			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            Utils.BeginObjectRegister(typeof(AnimationHelperCustomer), L, translator, 0, 2, 0, 0, -1);
+            Utils.RegisterFunc(L, -3, "Play", _m_Play);
+            Utils.RegisterFunc(L, -3, "OnAnimationPlayFinish", _m_OnAnimationPlayFinish);
+            
+			Utils.EndObjectRegister(typeof(AnimationHelperCustomer), L, translator, null, null, null, null, null);
+
+            Utils.BeginClassRegister(typeof(AnimationHelperCustomer), L, __CreateInstance, 1, 0, 0);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(AnimationHelperCustomer));
+            
+			
+			
+			
+			
+			Utils.EndClassRegister(typeof(AnimationHelperCustomer), L, translator);
+        }
+
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        static int __CreateInstance(RealStatePtr L)
+        {
+            
+			try {
+				ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+				if(LuaAPI.lua_gettop(L) == 1)
+				{
+					
+					AnimationHelperCustomer gen_ret = new AnimationHelperCustomer();
+					translator.Push(L, gen_ret);
+                    
+					return 1;
+				}
+				
+			}
+			catch(System.Exception gen_e) {
+				return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
+			}
+            return LuaAPI.luaL_error(L, "invalid arguments to AnimationHelperCustomer constructor!");
+            
+        }
+        
+		
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        static int _m_Play(RealStatePtr L)
+        {
+		    try {
+            
+			    ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            	AnimationHelperCustomer gen_to_be_invoked = (AnimationHelperCustomer)translator.FastGetCSObj(L, 1);
+            
+			    
+			    string _act = LuaAPI.lua_tostring(L, 2);
+                    
+                    {
+                        
+                        gen_to_be_invoked.Play( _act );
+                        
+                        
+                    }
+                    
+                
+                
+                
+                return 0;
+            } catch(System.Exception gen_e) {
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
+            }
+        }
+        
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        static int _m_OnAnimationPlayFinish(RealStatePtr L)
+        {
+		    try {
+            
+			    ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            	AnimationHelperCustomer gen_to_be_invoked = (AnimationHelperCustomer)translator.FastGetCSObj(L, 1);
+            
+			    
+			    string _clipName = LuaAPI.lua_tostring(L, 2);
+                    
+                    {
+                        
+                        gen_to_be_invoked.OnAnimationPlayFinish( _clipName );
+                        
+                        
+                    }
+                    
+                
+                
+                
+                return 0;
+            } catch(System.Exception gen_e) {
+                return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
+            }
+        }
+        
+        
+        
+        
+		
+		
+		
+		
+		
+    }
+}
