@@ -41,7 +41,7 @@ public class AnimationHelperChef : MonoBehaviour
 
     public void OnAnimationPlayFinish(string param)
     {
-        if (name == "selected")
+        if (param == "selected")
         {
             if (State == STATE_COOKING)
             {
@@ -52,10 +52,10 @@ public class AnimationHelperChef : MonoBehaviour
                 Play("idle");
             }
         }
-        else if (name == "make_food" || name == "idle")
+        else if (param == "make_food" || param == "idle")
         {
         }
-        else if (name == "make_food_before")
+        else if (param == "make_food_before")
         {
             Play("make_food");
         }

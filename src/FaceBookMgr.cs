@@ -290,7 +290,7 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
                     " ",
                     result.RawResult,
                     "  ",
-                    string.Format("/%s/picture?type=square&height=128&width=128", id)
+                    string.Format("/{0}/picture?type=square&height=128&width=128", id)
                 }));
                 if (this.m_idResMap.ContainsKey(id))
                 {

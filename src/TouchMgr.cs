@@ -643,6 +643,7 @@ public class TouchMgr_perspective : MonoBehaviour {
 			
 			_lastPostion = Input.mousePosition;
 			_isMouseMoved = false;
+			_touchs.Clear();
 			
 			Vector3 worldPosition = GetTouchPositionWorld(); //World position out of map coordonate
 			

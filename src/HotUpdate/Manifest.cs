@@ -13,7 +13,14 @@ namespace HotUpdate
         {
             var doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.LoadXml(str);
+            try
+            {
+                doc.LoadXml(str);
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
             var files = doc.SelectSingleNode("files");
             version = int.Parse(files.Attributes.GetNamedItem("resourceVersion").InnerText);
 

@@ -21,9 +21,9 @@ namespace XLua.CSObjectWrap
 			System.Type type = typeof(PanelLoadingTip);
 			Utils.BeginObjectRegister(type, L, translator, 0, 3, 3, 3);
 			
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "BeginLoading", _m_BeginLoading);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "EndLoading", _m_EndLoading);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetText", _m_SetText);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "BeginLoading", _m_BeginLoading);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "EndLoading", _m_EndLoading);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetText", _m_SetText);
 			
 			
 			Utils.RegisterFunc(L, Utils.GETTER_IDX, "tipPrefeb", _g_get_tipPrefeb);

@@ -1,0 +1,66 @@
+// Stands in for Facebook.MiniJSON.Json, the JSON reader shipped with the Facebook SDK. Real JSON
+// through System.Text.Json: objects become Dictionary<string, object>, arrays List<object>, then
+// string, long (whole numbers that fit) or double, bool and null. Text that is not JSON gives null.
+
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace Facebook.MiniJSON
+{
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if (json == null)
+			{
+				return null;
+			}
+
+			try
+			{
+				using (JsonDocument doc = JsonDocument.Parse(json))
+				{
+					return Convert(doc.RootElement);
+				}
+			}
+			catch (JsonException)
+			{
+				return null;
+			}
+		}
+
+		private static object Convert(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+				case JsonValueKind.Object:
+					Dictionary<string, object> obj = new Dictionary<string, object>();
+					foreach (JsonProperty p in e.EnumerateObject())
+					{
+						obj[p.Name] = Convert(p.Value);
+					}
+
+					return obj;
+				case JsonValueKind.Array:
+					List<object> list = new List<object>();
+					foreach (JsonElement item in e.EnumerateArray())
+					{
+						list.Add(Convert(item));
+					}
+
+					return list;
+				case JsonValueKind.String:
+					return e.GetString();
+				case JsonValueKind.Number:
+					long l;
+					return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
+				case JsonValueKind.True:
+					return true;
+				case JsonValueKind.False:
+					return false;
+				default:
+					return null;
+			}
+		}
+	}
+}
