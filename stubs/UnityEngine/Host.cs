@@ -85,7 +85,7 @@ namespace UnityEngine
 			s_layers[5] = "UI";
 			s_quit = false;
 			Application.targetFrameRate = -1;
-			Screen.sleepTimeout = SleepTimeout.SystemSetting;
+			Screen.sleepTimeout = 0;
 			Random.rng = new System.Random(0);
 		}
 
@@ -209,7 +209,6 @@ namespace UnityEngine
 		// For LayerMask: the layer of a name, -1 if none.
 		internal static int LayerIndex(string name) { return string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(s_layers, name); }
 
-		internal static string LayerName(int layer) { return layer >= 0 && layer < 32 ? s_layers[layer] ?? "" : ""; }
 
 		// Runs at the start of the next frame; safe to call from any thread.
 		public static void Later(Action action)
@@ -256,7 +255,6 @@ namespace UnityEngine
 		public static string streamingAssetsPath { get { return Host.s_streamingAssetsPath; } }
 		public static string persistentDataPath { get { return Host.s_persistentDataPath; } }
 		public static string identifier { get { return "com.example.game"; } }
-		public static void Quit() { Host.Quit(); }
 	}
 
 	public static class Screen
@@ -269,13 +267,11 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-		public static void LogWarning(object message) { Console.Out.WriteLine(Text(message)); }
 		public static void LogError(object message) { Console.Error.WriteLine(Text(message)); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
 
@@ -488,8 +484,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { componentMenu = menuName; }
-
-		public string componentMenu { get; private set; }
+		public AddComponentMenu(string menuName) { }
 	}
 }

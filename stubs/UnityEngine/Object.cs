@@ -56,7 +56,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
 		// Objects of live, active GameObjects (Unity leaves out inactive ones).
 		public static Object[] FindObjectsOfType(Type type)
@@ -224,20 +223,11 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Host.s_coroutines.ToArray())
-			{
-				if (ReferenceEquals(c.m_owner, this)) c.Stop();
-			}
-		}
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -6,7 +6,6 @@ public static class AppsFlyer
 {
 	public static string DevKey { get; private set; }
 	public static string AppId { get; private set; }
-	public static string CustomerUserId { get; private set; }
 	public static int Launches { get; private set; }
 
 	// Host side: the events tracked, in order (name and values).
@@ -20,11 +19,6 @@ public static class AppsFlyer
 	public static void setAppID(string appId)
 	{
 		AppId = appId;
-	}
-
-	public static void setCustomerUserID(string id)
-	{
-		CustomerUserId = id;
 	}
 
 	public static void trackAppLaunch()
@@ -42,7 +36,6 @@ public static class AppsFlyer
 	{
 		DevKey = null;
 		AppId = null;
-		CustomerUserId = null;
 		Launches = 0;
 		Events.Clear();
 	}

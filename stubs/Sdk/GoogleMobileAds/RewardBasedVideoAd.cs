@@ -129,13 +129,5 @@ namespace GoogleMobileAds.Api
 				if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 			});
 		}
-
-		public void LeaveApplication()
-		{
-			Host.Later(() =>
-			{
-				if (OnAdLeavingApplication != null) OnAdLeavingApplication(this, EventArgs.Empty);
-			});
-		}
 	}
 }
