@@ -12,9 +12,7 @@ public class ButtonBatchColor : MonoBehaviour
 
     public void Gray()
     {
-        List<Graphic> graphics = new List<Graphic>();
-        CollectGraphics(transform, graphics);
-        foreach (Graphic graphic in graphics)
+        foreach (Graphic graphic in GetComponentsInChildren<Graphic>())
         {
             Color color = graphic.color;
             if (!m_normalColors.ContainsKey(graphic))
@@ -40,18 +38,5 @@ public class ButtonBatchColor : MonoBehaviour
             }
         }
         m_normalColors.Clear();
-    }
-
-    private static void CollectGraphics(Transform node, List<Graphic> graphics)
-    {
-        Graphic graphic = node.GetComponent<Graphic>();
-        if (graphic)
-        {
-            graphics.Add(graphic);
-        }
-        for (int i = 0; i < node.childCount; i++)
-        {
-            CollectGraphics(node.GetChild(i), graphics);
-        }
     }
 }

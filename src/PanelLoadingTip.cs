@@ -65,20 +65,10 @@ public class PanelLoadingTip : MonoBehaviour
         {
             return;
         }
-        Text label = FindText(tipPrefeb.transform);
+        Text label = tipPrefeb.GetComponentInChildren<Text>();
         if (label)
         {
             label.text = loadingText;
         }
-    }
-
-    private static Text FindText(Transform node)
-    {
-        Text text = node.GetComponent<Text>();
-        for (int i = 0; !text && i < node.childCount; i++)
-        {
-            text = FindText(node.GetChild(i));
-        }
-        return text;
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static int touchCount { get { return Host.s_touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])Host.s_touches.Clone(); } }
 		public static Vector3 mousePosition { get { return Host.s_mousePosition; } }
 
 		public static Touch GetTouch(int index)
@@ -39,13 +38,11 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 }

@@ -39,32 +39,20 @@ namespace UnityEngine.Networking
 	// The object that SendWebRequest returns; the coroutine runner waits until isDone.
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		public UnityWebRequest webRequest { get; internal set; }
 	}
 
-	public class UnityWebRequest : IDisposable
+	public class UnityWebRequest
 	{
 		readonly string m_url;
 		readonly string m_method;
 		readonly List<KeyValuePair<string, string>> m_headers = new List<KeyValuePair<string, string>>();
 		long m_responseCode;
-		string m_error;
 		UnityWebRequestAsyncOperation m_operation;
 
 		public UnityWebRequest(string url, string method)
 		{
 			m_url = url;
 			m_method = method;
-		}
-
-		public string url
-		{
-			get { return m_url; }
-		}
-
-		public string method
-		{
-			get { return m_method; }
 		}
 
 		public UploadHandler uploadHandler { get; set; }
@@ -74,17 +62,6 @@ namespace UnityEngine.Networking
 		public long responseCode
 		{
 			get { return m_responseCode; }
-		}
-
-		// Null while running or on a 2xx answer; otherwise the status or exception text.
-		public string error
-		{
-			get { return m_error; }
-		}
-
-		public bool isDone
-		{
-			get { return m_operation != null && m_operation.isDone; }
 		}
 
 		public void SetRequestHeader(string name, string value)
@@ -97,7 +74,6 @@ namespace UnityEngine.Networking
 			if (m_operation == null)
 			{
 				m_operation = new UnityWebRequestAsyncOperation();
-				m_operation.webRequest = this;
 				m_operation.isDone = false;
 				Thread thread = new Thread(Send);
 				thread.IsBackground = true;
@@ -134,22 +110,14 @@ namespace UnityEngine.Networking
 						{
 							downloadHandler.m_data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 						}
-						if (!response.IsSuccessStatusCode)
-						{
-							m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
-						}
 					}
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				m_error = e.GetType().Name + ": " + e.Message;
+				// No answer: responseCode stays 0, as Unity reports a failed connection.
 			}
 			m_operation.isDone = true;
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }

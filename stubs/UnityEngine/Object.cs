@@ -86,12 +86,6 @@ namespace UnityEngine
 		{
 			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
 	}
 
 	public class Component : Object
@@ -110,14 +104,9 @@ namespace UnityEngine
 			get { return m_gameObject != null ? m_gameObject.name : base.name; }
 			set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
 		}
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-
-		public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
 		internal bool isEnabled { get { Behaviour b = this as Behaviour; return b == null || b.m_enabled; } }
 		// Gets messages (Start, Update, OnGUI ...) while it is neither destroyed nor inactive nor disabled.
@@ -267,8 +256,6 @@ namespace UnityEngine
 			get { return m_active && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy); }
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public void SetActive(bool value)
 		{
 			if (m_active == value || m_destroyed)
@@ -358,16 +345,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				T c = t.m_gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		// Required components ([RequireComponent]) come first; then Awake and OnEnable if the object is active.
@@ -433,7 +410,6 @@ namespace UnityEngine
 		private Vector3 m_localScale = Vector3.one;
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public int childCount { get { return m_children.Count; } }
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Sprite and UnityEngine.Texture2D. Nothing is drawn or decoded: a
 // texture holds the image bytes it was given and hands them back from EncodeToJPG; a sprite holds
-// its texture and rect.
+// its texture.
 
 namespace UnityEngine
 {
@@ -10,13 +10,7 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
-
-		public int width { get; private set; }
-
-		public int height { get; private set; }
 
 		// The image file's bytes are kept as they are (no decoding).
 		public bool LoadImage(byte[] data)
@@ -35,13 +29,10 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite sprite = new Sprite();
 			sprite.texture = texture;
-			sprite.rect = rect;
 			return sprite;
 		}
 	}

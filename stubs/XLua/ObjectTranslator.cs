@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using KeraLua;
 using KLua = KeraLua.Lua;
+using static XLua.LuaDLL.Lua;
 
 namespace XLua
 {
@@ -153,11 +154,6 @@ return H
 			eqFunc = ObjEquals;
 		}
 
-		static KLua S(IntPtr L)
-		{
-			return KLua.FromIntPtr(L);
-		}
-
 		static int Dispatch(IntPtr L)
 		{
 			try
@@ -282,12 +278,9 @@ return H
 				if (metaRefs.ContainsKey(type))
 					return;
 			}
-			KLua l = S(L);
-			for (int i = 0; i < 4; i++)
-				l.NewTable();
+			Utils.PushTables(L);
 			EndObjectMeta(L, type, true);
-			for (int i = 0; i < 4; i++)
-				l.NewTable();
+			Utils.PushTables(L);
 			EndClass(L, type, x => CallMethod(x, type.GetConstructors(), 2, type), true);
 		}
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using KeraLua;
 using KLua = KeraLua.Lua;
+using static XLua.LuaDLL.Lua;
 
 namespace XLua
 {
@@ -130,8 +131,9 @@ namespace XLua
 
 		public T GetDelegate<T>(IntPtr L, int idx)
 		{
-			object o = GetObject(L, idx, typeof(T));
-			return o == null ? default(T) : (T)o;
+			T val;
+			Get(L, idx, out val);
+			return val;
 		}
 
 		public bool Assignable<T>(IntPtr L, int idx)

@@ -8,8 +8,7 @@ namespace XLua
 {
 	public enum GenFlag
 	{
-		No = 0,
-		GCOptimize = 1
+		No = 0
 	}
 
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
@@ -21,10 +20,7 @@ namespace XLua
 
 		public LuaCallCSharpAttribute(GenFlag flag)
 		{
-			Flag = flag;
 		}
-
-		public GenFlag Flag { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
@@ -127,7 +123,7 @@ namespace XLua
 			l.RawSet(idx);
 		}
 
-		static void PushTables(IntPtr L)
+		internal static void PushTables(IntPtr L)
 		{
 			KLua l = KLua.FromIntPtr(L);
 			for (int i = 0; i < 4; i++)

@@ -126,10 +126,15 @@ static void wbytes(NetMsg *m, const void *p, int32_t n)
 	m->reading = 0;
 }
 
+static void putBE(unsigned char *b, uint64_t v, int size)
+{
+	for (int i = 0; i < size; i++) b[i] = (unsigned char)(v >> (8 * (size - 1 - i)));
+}
+
 static void wu(NetMsg *m, uint64_t v, int size)
 {
 	unsigned char b[8];
-	for (int i = 0; i < size; i++) b[i] = (unsigned char)(v >> (8 * (size - 1 - i)));
+	putBE(b, v, size);
 	wbytes(m, b, size);
 }
 
@@ -228,8 +233,7 @@ EXPORT void NetMsg_endStruct(void *p)
 	else if (m->wdepth > 0)
 	{
 		int32_t at = m->wstack[--m->wdepth];
-		uint32_t n = (uint32_t)(m->wlen - at - 4);
-		for (int i = 0; i < 4; i++) m->wbuf[at + i] = (unsigned char)(n >> (8 * (3 - i)));
+		putBE(m->wbuf + at, (uint32_t)(m->wlen - at - 4), 4);
 	}
 }
 
@@ -279,7 +283,7 @@ EXPORT void NetMsg_sendMsg(void *p)
 	pthread_mutex_unlock(&s_lock);
 	if (fd < 0) return;
 	unsigned char head[4];
-	for (int i = 0; i < 4; i++) head[i] = (unsigned char)((uint32_t)m->wlen >> (8 * (3 - i)));
+	putBE(head, (uint32_t)m->wlen, 4);
 	if (sendAll(fd, head, 4) == 0) sendAll(fd, m->wbuf, m->wlen);
 }
 

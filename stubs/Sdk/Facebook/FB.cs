@@ -143,6 +143,12 @@ namespace Facebook.Unity
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 		{
 			Result result = Graph(query);
+			Reply(callback, result);
+		}
+
+		// The callback gets the result on a later frame.
+		private static void Reply<T>(FacebookDelegate<T> callback, T result)
+		{
 			Host.Later(delegate
 			{
 				if (callback != null)
@@ -191,13 +197,7 @@ namespace Facebook.Unity
 			Result result = IsLoggedIn
 				? new Result { RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { { "request", (++s_requestCount).ToString() } }) }
 				: Result.Fail("Not signed in");
-			Host.Later(delegate
-			{
-				if (callback != null)
-				{
-					callback(result);
-				}
-			});
+			Reply(callback, result);
 		}
 	}
 }

@@ -287,6 +287,7 @@ namespace UnityEngine.Purchasing
 
 		private class StoreController : IStoreController, IExtensionProvider
 		{
+			private static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { IncludeFields = true };
 			private readonly IStoreListener m_listener;
 			private readonly HashSet<string> m_pending = new HashSet<string>();
 			private int m_transactions;
@@ -315,11 +316,11 @@ namespace UnityEngine.Purchasing
 				{
 					Store = StandardPurchasingModule.StoreName,
 					TransactionID = (++m_transactions).ToString(),
-					Payload = JsonSerializer.Serialize(paid, new JsonSerializerOptions { IncludeFields = true }),
+					Payload = JsonSerializer.Serialize(paid, s_json),
 				};
 				Host.Later(delegate
 				{
-					product.receipt = JsonSerializer.Serialize(receipt, new JsonSerializerOptions { IncludeFields = true });
+					product.receipt = JsonSerializer.Serialize(receipt, s_json);
 					if (m_listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending)
 					{
 						m_pending.Add(id);
