@@ -242,7 +242,7 @@ namespace HotUpdate
             var mIter = m_needDonwLoadList.GetEnumerator();
             //开始遍历下载资源
             int count = 0;
-            while (mIter.MoveNext())
+            while (!m_stop && mIter.MoveNext())
             {
                 count++;
                 if (m_callback != null)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -26,6 +27,7 @@ end)";
 	readonly HttpListener m_http = new HttpListener();
 	readonly IWebProxy m_oldProxy = HttpClient.DefaultProxy;
 	readonly Dictionary<string, byte[]> m_files = new Dictionary<string, byte[]>();
+	readonly ConcurrentQueue<string> m_requests = new ConcurrentQueue<string>();
 
 	// Requests come only while Run waits for the flow.
 	public HotUpdateTests()
@@ -38,6 +40,7 @@ end)";
 			while (true)
 			{
 				HttpListenerContext c = await m_http.GetContextAsync();
+				m_requests.Enqueue(c.Request.Url.AbsolutePath);
 				c.Response.StatusCode = m_files.TryGetValue(c.Request.Url.AbsolutePath, out byte[] body) ? 200 : 404;
 				c.Response.Close(body ?? new byte[0], false);
 			}
@@ -146,5 +149,14 @@ end)";
 		m_files[Dir + "extra.lua.unity3d"] = Bundle("extra.lua", "return 2");
 		Assert.Equal("downLoadFile 1 1;netError;", Run());
 		Assert.False(File.Exists(Boot.Persistent + "/autoUpdate/extra.lua.unity3d"));
+		// The second of three fails its MD5: the flow ends there.
+		byte[] a = Bundle("a.lua", "return 1"), b = Bundle("b.lua", "return 2"), c = Bundle("c.lua", "return 3");
+		m_files[Dir + "version.xml"] = Manifest(22, ("a.lua", a), ("b.lua", b), ("c.lua", c));
+		m_files[Dir + "a.lua.unity3d"] = a;
+		m_files[Dir + "b.lua.unity3d"] = c;
+		m_files[Dir + "c.lua.unity3d"] = c;
+		Assert.Equal("downLoadFile 1 3;downLoadFile 2 3;netError;", Run());
+		Task.Delay(200).Wait();
+		Assert.DoesNotContain(Dir + "c.lua.unity3d", m_requests);
 	}
 }
