@@ -125,8 +125,8 @@ public class VisualTests
 		PersianText persian = text.gameObject.AddComponent<PersianText>();
 		// "Hello friends, a book": 12 characters of 7 units fit the line; tags and entities go.
 		persian.SetPersianText("سلام <b>دوستان</b> یک کتاب&amp;");
-		string line1 = " \uFEE5\uFE8E\uFE98\uFEB3\uFEED\uFEA9 \uFEE1\uFEFC\uFEB3";
-		string line2 = "\uFE8F\uFE8E\uFE98\uFEDB \uFB8F\uFEF3";
+		string line1 = " \u0646\uFE8E\uFE98\uFEB3\u0648\u062F \u0645\uFEFC\uFEB3";
+		string line2 = "\u0628\uFE8E\uFE98\uFEDB \uFB8F\uFEF3";
 		Assert.Equal(line1 + "\n" + line2, text.text);
 		rt.rect = new Rect(0, 0, 280, 40);
 		Assert.Equal(line2 + line1, text.text);
@@ -141,7 +141,9 @@ public class VisualTests
 		Host.Reset();
 		// "Small fish (12 years)": the fatha is dropped, the number stays left to right.
 		string fixedText = "مَاهی کوچک (12 سال)".FixPersian(true);
-		Assert.Equal("(\uFEDD\uFE8E\uFEB3 \u0661\u0662) \uFB8F\uFB7C\uFEEE\uFEDB \uFBFD\uFEEB\uFE8E\uFEE3", fixedText);
+		Assert.Equal("(\u0644\uFE8E\uFEB3 \u0661\u0662) \uFB8F\uFB7C\uFEEE\uFEDB \uFBFD\uFEEB\uFE8E\uFEE3", fixedText);
 		Assert.Equal("12 \uFBFD\uFEEB\uFE8E\uFEE3", "ماهی 12".FixPersian(false));
+		// "To clear": a keheh and a yeh that join neither neighbour come back as the Persian letters.
+		Assert.Equal("\u06A9\uFE8E\uFB58 \u06CC\u0627\uFEAE\uFE91", "برای پاک".FixPersian(false));
 	}
 }

@@ -1,9 +1,10 @@
 // Stand-in for the ArabicSupport library's ArabicFixer, written from the Unicode tables: it shapes
 // Arabic (and Persian) text for a renderer that neither joins letters nor lays text out right to
-// left. Letters take their isolated/final/initial/medial presentation forms (Arabic Presentation
-// Forms-B, U+FE70-U+FEFF; peh, tcheh, jeh, keheh, gaf and farsi yeh from Forms-A, U+FB50-U+FDFF),
-// lam + alef become the lam-alef ligatures, and each line is put in visual order for a right-to-left
-// paragraph (Arabic runs reversed, Latin words and numbers kept left to right).
+// left. Letters that join a neighbour take their final/initial/medial presentation forms (Arabic
+// Presentation Forms-B, U+FE70-U+FEFF; peh, tcheh, jeh, keheh, gaf and farsi yeh from Forms-A,
+// U+FB50-U+FDFF), a letter that joins neither neighbour stays as it is, lam + alef become the
+// lam-alef ligatures, and each line is put in visual order for a right-to-left paragraph (Arabic
+// runs reversed, Latin words and numbers kept left to right).
 using System.Collections.Generic;
 using System.Text;
 
@@ -174,7 +175,7 @@ namespace ArabicSupport
 						continue;
 					}
 					bool joinNext = next >= 0 && JoinsPrevious(line[next]) && forms[3] != '\0';
-					char shaped = forms[1];
+					char shaped = c;
 					if (joinPrev && joinNext && forms[4] != '\0')
 					{
 						shaped = forms[4];
