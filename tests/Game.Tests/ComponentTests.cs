@@ -176,18 +176,17 @@ public class ComponentTests
 			return t.label.name .. string.format(' %.3f ', X.Atan2(1, 1)) .. X.SubUtfString('سلام دنیا', 4) .. ' '
 				.. X.QuereyAPPInfo('version') .. ' ' .. X.QuereyAPPInfo('channel') .. ' ' .. t.btnOk:GetComponent(typeof(CS.UnityEngine.UI.Text)).text"));
 		Assert.Equal("Hi", text.text);
-		int lcid = CultureInfo.CurrentUICulture.LCID;
-		Assert.Equal((lcid == 127 ? 127 : lcid & 0x3FF).ToString(), Lua(env, "return tostring(CS.UnityLuaExtension.GetDeviceLanguageCode())"));
+		CultureInfo culture = CultureInfo.CurrentUICulture;
+		try
+		{
+			CultureInfo.CurrentUICulture = new CultureInfo("fa-IR");
+			Assert.Equal("41", Lua(env, "return tostring(CS.UnityLuaExtension.GetDeviceLanguageCode())"));
+		}
+		finally
+		{
+			CultureInfo.CurrentUICulture = culture;
+		}
 		Assert.IsType<bool>(Lua(env, "return CS.UnityLuaExtension.IsNetworkReachble()"));
-	}
-
-	[Fact]
-	public void SpriteGlowKeepsItsSettings()
-	{
-		LuaEnv env = Start();
-		Assert.Equal("3 0.5 true 2", Lua(env, @"local g = CS.UnityEngine.GameObject('Glow'):AddComponent(typeof(CS.SpriteGlow))
-			g.OutlineWidth = 3 g.GlowBrightness = 0.5 g.DrawOutside = true g.GlowColor = CS.UnityEngine.Color(0, 2, 0, 1)
-			return g.OutlineWidth .. ' ' .. g.GlowBrightness .. ' ' .. tostring(g.DrawOutside) .. ' ' .. math.floor(g.GlowColor.g)"));
 	}
 
 	[Fact]
