@@ -137,6 +137,8 @@ return H
 		readonly List<LuaDLL.lua_CSFunction> funcs = new List<LuaDLL.lua_CSFunction>();
 		readonly Dictionary<LuaDLL.lua_CSFunction, int> funcIds = new Dictionary<LuaDLL.lua_CSFunction, int>();
 		readonly Dictionary<IntPtr, object> objects = new Dictionary<IntPtr, object>();
+		readonly Dictionary<IntPtr, Type> blockTypes = new Dictionary<IntPtr, Type>();
+		readonly Dictionary<Type, MethodInfo[]> copiers = new Dictionary<Type, MethodInfo[]>();
 		readonly Dictionary<object, IntPtr> userdatas = new Dictionary<object, IntPtr>(ReferenceEqualityComparer.Instance);
 		readonly Dictionary<Type, int> metaRefs = new Dictionary<Type, int>();
 		readonly Dictionary<Type, int> classRefs = new Dictionary<Type, int>();
@@ -374,6 +376,7 @@ return H
 			IntPtr block = S(L).ToUserData(1);
 			object obj;
 			IntPtr current;
+			blockTypes.Remove(block);
 			if (objects.Remove(block, out obj) && userdatas.TryGetValue(obj, out current) && current == block)
 				userdatas.Remove(obj);
 			return 0;

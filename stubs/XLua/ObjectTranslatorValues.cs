@@ -1,4 +1,5 @@
-// Stands in for xLua's value conversion (ObjectTranslator.Push*/Get*/GetObject) and its reflection
+// Stands in for xLua's value conversion (ObjectTranslator.Push*/Get*/GetObject; the structs that
+// CopyByValue covers cross as blocks that its Pack and UnPack fill and read) and its reflection
 // wrapper for types without generated code: methods with overloads, properties, fields,
 // constructors; [BlackList] members stay hidden.
 using System;
@@ -7,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using KeraLua;
 using KLua = KeraLua.Lua;
 using static XLua.LuaDLL.Lua;
@@ -21,7 +23,7 @@ namespace XLua
 		}
 
 		// nil for null and for a destroyed engine object; numbers, strings and booleans as Lua values;
-		// Lua references as themselves; everything else (structs boxed) as userdata.
+		// Lua references as themselves; everything else as userdata.
 		public void PushAny(IntPtr L, object o)
 		{
 			KLua l = S(L);
@@ -80,8 +82,8 @@ namespace XLua
 		public void PushXLuaTestMyStruct(IntPtr L, XLuaTest.MyStruct val) { PushObject(L, val); }
 		public void PushXLuaTestMyEnum(IntPtr L, XLuaTest.MyEnum val) { PushAny(L, val); }
 
-		// One userdata per live reference object (found again through a weak table); a struct is
-		// pushed as a boxed copy.
+		// One userdata per live reference object (found again through a weak table); a struct that
+		// CopyByValue covers as a block that its Pack fills, any other struct as a boxed copy.
 		void PushObject(IntPtr L, object o)
 		{
 			KLua l = S(L);
@@ -99,9 +101,16 @@ namespace XLua
 				l.Pop(2);
 			}
 			Ensure(L, type);
-			block = l.NewUserData(4);
+			MethodInfo[] copier = Copier(type);
+			block = l.NewUserData(copier == null ? 4 : Marshal.SizeOf(type));
 			l.RawGetInteger(LuaRegistry.Index, metaRefs[type]);
 			l.SetMetaTable(-2);
+			if (copier != null)
+			{
+				blockTypes[block] = type;
+				copier[0].Invoke(null, new object[] { block, 0, o });
+				return;
+			}
 			objects[block] = o;
 			if (!type.IsValueType)
 			{
@@ -114,13 +123,52 @@ namespace XLua
 			}
 		}
 
+		// A block is read back with CopyByValue.UnPack(buff, 0, out v).
 		public object FastGetCSObj(IntPtr L, int idx)
 		{
 			KLua l = S(L);
 			object o;
-			if (l.Type(idx) != LuaType.UserData || !objects.TryGetValue(l.ToUserData(idx), out o))
+			Type type;
+			if (l.Type(idx) != LuaType.UserData)
 				return null;
-			return o;
+			IntPtr block = l.ToUserData(idx);
+			if (blockTypes.TryGetValue(block, out type))
+			{
+				object[] args = { block, 0, null };
+				Copier(type)[1].Invoke(null, args);
+				return args[2];
+			}
+			return objects.TryGetValue(block, out o) ? o : null;
+		}
+
+		// Writes a struct back into the block at idx (a field or property that Lua set on it); null
+		// (a static member) writes nothing.
+		void Update(IntPtr L, int idx, object o)
+		{
+			IntPtr block = S(L).ToUserData(idx);
+			Type type;
+			if (o != null && blockTypes.TryGetValue(block, out type))
+				Copier(type)[0].Invoke(null, new object[] { block, 0, o });
+		}
+
+		// CopyByValue's Pack(buff, offset, T), UnPack(buff, offset, out T) and
+		// UnPack(translator, L, idx, out T) for a struct type; null when it has not all three.
+		MethodInfo[] Copier(Type t)
+		{
+			MethodInfo[] m;
+			if (copiers.TryGetValue(t, out m))
+				return m;
+			if (CopyByValue.IsStruct(t))
+			{
+				Type byRef = t.MakeByRefType();
+				m = new[]
+				{
+					typeof(CopyByValue).GetMethod("Pack", new[] { typeof(IntPtr), typeof(int), t }),
+					typeof(CopyByValue).GetMethod("UnPack", new[] { typeof(IntPtr), typeof(int), byRef }),
+					typeof(CopyByValue).GetMethod("UnPack", new[] { typeof(ObjectTranslator), typeof(IntPtr), typeof(int), byRef })
+				};
+			}
+			return copiers[t] = m == null || Array.IndexOf(m, null) >= 0 ? null : m;
 		}
 
 		public void Get<T>(IntPtr L, int idx, out T val)
@@ -254,7 +302,8 @@ namespace XLua
 		}
 
 		// A table as LuaTable, as a C# interface through its generated bridge
-		// (XLua.CSObjectWrap.<name>Bridge.__Create), as an array or list, or as a struct filled by field name.
+		// (XLua.CSObjectWrap.<name>Bridge.__Create), as an array or list, or as a struct: through
+		// CopyByValue.UnPack(translator, L, idx, out v) where it covers the type, else filled by field name.
 		object TableTo(IntPtr L, int idx, Type t)
 		{
 			KLua l = S(L);
@@ -288,6 +337,13 @@ namespace XLua
 					l.Pop(1);
 				}
 				return list;
+			}
+			MethodInfo[] copier = Copier(t);
+			if (copier != null)
+			{
+				object[] args = { this, L, idx, null };
+				copier[2].Invoke(null, args);
+				return args[3];
 			}
 			if (t.IsValueType && !t.IsPrimitive && !t.IsEnum)
 			{
@@ -347,9 +403,9 @@ namespace XLua
 					continue;
 				LuaDLL.lua_CSFunction f = null;
 				if (set && property != null && property.GetSetMethod() != null)
-					f = x => { property.SetValue(target(x), ToParam(x, first, property.PropertyType)); return 0; };
+					f = x => { object o = target(x); property.SetValue(o, ToParam(x, first, property.PropertyType)); Update(x, 1, o); return 0; };
 				else if (set && field != null && !field.IsInitOnly && !field.IsLiteral)
-					f = x => { field.SetValue(target(x), ToParam(x, first, field.FieldType)); return 0; };
+					f = x => { object o = target(x); field.SetValue(o, ToParam(x, first, field.FieldType)); Update(x, 1, o); return 0; };
 				else if (!set && property != null && property.GetGetMethod() != null)
 					f = x => { PushAny(x, property.GetValue(target(x))); return 1; };
 				else if (!set && field != null)

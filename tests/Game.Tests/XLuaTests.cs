@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
 using XLua;
@@ -50,6 +51,26 @@ public class XLuaTests
 		Assert.Equal(2f, TouchMgr._scale);
 		TouchMgr._scale = scale;
 		Assert.Equal(new object[] { 2.0, true, 7L, 2.0, 2.5, null, null, 1L }, r);
+
+		// Covered structs cross as CopyByValue blocks: Lua sets a field on its own copy only.
+		r = env.DoString(@"
+			local t = CS.UnityEngine.GameObject.Find('Game').transform
+			t.position = {x = 4, y = 5, z = 6}
+			p = t.position
+			p.y = 7
+			local y = t.position.y
+			t.position = p
+			glow = t.gameObject:AddComponent(typeof(CS.SpriteGlow))
+			glow.GlowColor = {r = 0.5, g = 1, b = 0, a = 1}
+			color = glow.GlowColor
+			return y, t.position.x, t.position.y, color.r, color.a", "chunk", null);
+		Assert.Equal(new object[] { 5.0, 4.0, 7.0, 0.5, 1.0 }, r);
+		KeraLua.Lua l = KeraLua.Lua.FromIntPtr(env.L);
+		l.GetGlobal("p");
+		l.GetGlobal("color");
+		Assert.Equal((12, 16), ((int)l.RawLen(-2), (int)l.RawLen(-1)));
+		Assert.Equal((7f, 0.5f), (BitConverter.Int32BitsToSingle(Marshal.ReadInt32(l.ToUserData(-2), 4)), BitConverter.Int32BitsToSingle(Marshal.ReadInt32(l.ToUserData(-1), 0))));
+		l.Pop(2);
 	}
 
 	[Fact]
