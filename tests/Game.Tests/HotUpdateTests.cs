@@ -10,6 +10,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using XLua;
@@ -156,7 +157,7 @@ end)";
 		m_files[Dir + "b.lua.unity3d"] = c;
 		m_files[Dir + "c.lua.unity3d"] = c;
 		Assert.Equal("downLoadFile 1 3;downLoadFile 2 3;netError;", Run());
-		Task.Delay(200).Wait();
+		Thread.Sleep(200);
 		Assert.DoesNotContain(Dir + "c.lua.unity3d", m_requests);
 	}
 }
