@@ -12,52 +12,53 @@ namespace ArabicSupport
 {
 	public static class ArabicFixer
 	{
-		// Letter, isolated, final, initial, medial ('\0': no such form). A letter with an initial form
-		// joins on both sides; one with only a final form joins the letter before it only.
+		// Letter, final, initial, medial ('\0': no such form); a letter that joins neither neighbour
+		// stays as it is. A letter with an initial form joins on both sides; one with only a final
+		// form joins the letter before it only.
 		private static readonly string[] Table =
 		{
-			"\u0621\uFE80\0\0\0", // hamza
-			"\u0622\uFE81\uFE82\0\0", // alef with madda above
-			"\u0623\uFE83\uFE84\0\0", // alef with hamza above
-			"\u0624\uFE85\uFE86\0\0", // waw with hamza above
-			"\u0625\uFE87\uFE88\0\0", // alef with hamza below
-			"\u0626\uFE89\uFE8A\uFE8B\uFE8C", // yeh with hamza above
-			"\u0627\uFE8D\uFE8E\0\0", // alef
-			"\u0628\uFE8F\uFE90\uFE91\uFE92", // beh
-			"\u0629\uFE93\uFE94\0\0", // teh marbuta
-			"\u062A\uFE95\uFE96\uFE97\uFE98", // teh
-			"\u062B\uFE99\uFE9A\uFE9B\uFE9C", // theh
-			"\u062C\uFE9D\uFE9E\uFE9F\uFEA0", // jeem
-			"\u062D\uFEA1\uFEA2\uFEA3\uFEA4", // hah
-			"\u062E\uFEA5\uFEA6\uFEA7\uFEA8", // khah
-			"\u062F\uFEA9\uFEAA\0\0", // dal
-			"\u0630\uFEAB\uFEAC\0\0", // thal
-			"\u0631\uFEAD\uFEAE\0\0", // reh
-			"\u0632\uFEAF\uFEB0\0\0", // zain
-			"\u0633\uFEB1\uFEB2\uFEB3\uFEB4", // seen
-			"\u0634\uFEB5\uFEB6\uFEB7\uFEB8", // sheen
-			"\u0635\uFEB9\uFEBA\uFEBB\uFEBC", // sad
-			"\u0636\uFEBD\uFEBE\uFEBF\uFEC0", // dad
-			"\u0637\uFEC1\uFEC2\uFEC3\uFEC4", // tah
-			"\u0638\uFEC5\uFEC6\uFEC7\uFEC8", // zah
-			"\u0639\uFEC9\uFECA\uFECB\uFECC", // ain
-			"\u063A\uFECD\uFECE\uFECF\uFED0", // ghain
-			"\u0641\uFED1\uFED2\uFED3\uFED4", // feh
-			"\u0642\uFED5\uFED6\uFED7\uFED8", // qaf
-			"\u0643\uFED9\uFEDA\uFEDB\uFEDC", // kaf
-			"\u0644\uFEDD\uFEDE\uFEDF\uFEE0", // lam
-			"\u0645\uFEE1\uFEE2\uFEE3\uFEE4", // meem
-			"\u0646\uFEE5\uFEE6\uFEE7\uFEE8", // noon
-			"\u0647\uFEE9\uFEEA\uFEEB\uFEEC", // heh
-			"\u0648\uFEED\uFEEE\0\0", // waw
-			"\u0649\uFEEF\uFEF0\0\0", // alef maksura
-			"\u064A\uFEF1\uFEF2\uFEF3\uFEF4", // yeh
-			"\u067E\uFB56\uFB57\uFB58\uFB59", // peh
-			"\u0686\uFB7A\uFB7B\uFB7C\uFB7D", // tcheh
-			"\u0698\uFB8A\uFB8B\0\0", // jeh
-			"\u06A9\uFB8E\uFB8F\uFB90\uFB91", // keheh
-			"\u06AF\uFB92\uFB93\uFB94\uFB95", // gaf
-			"\u06CC\uFBFC\uFBFD\uFBFE\uFBFF", // farsi yeh
+			"\u0621\0\0\0", // hamza
+			"\u0622\uFE82\0\0", // alef with madda above
+			"\u0623\uFE84\0\0", // alef with hamza above
+			"\u0624\uFE86\0\0", // waw with hamza above
+			"\u0625\uFE88\0\0", // alef with hamza below
+			"\u0626\uFE8A\uFE8B\uFE8C", // yeh with hamza above
+			"\u0627\uFE8E\0\0", // alef
+			"\u0628\uFE90\uFE91\uFE92", // beh
+			"\u0629\uFE94\0\0", // teh marbuta
+			"\u062A\uFE96\uFE97\uFE98", // teh
+			"\u062B\uFE9A\uFE9B\uFE9C", // theh
+			"\u062C\uFE9E\uFE9F\uFEA0", // jeem
+			"\u062D\uFEA2\uFEA3\uFEA4", // hah
+			"\u062E\uFEA6\uFEA7\uFEA8", // khah
+			"\u062F\uFEAA\0\0", // dal
+			"\u0630\uFEAC\0\0", // thal
+			"\u0631\uFEAE\0\0", // reh
+			"\u0632\uFEB0\0\0", // zain
+			"\u0633\uFEB2\uFEB3\uFEB4", // seen
+			"\u0634\uFEB6\uFEB7\uFEB8", // sheen
+			"\u0635\uFEBA\uFEBB\uFEBC", // sad
+			"\u0636\uFEBE\uFEBF\uFEC0", // dad
+			"\u0637\uFEC2\uFEC3\uFEC4", // tah
+			"\u0638\uFEC6\uFEC7\uFEC8", // zah
+			"\u0639\uFECA\uFECB\uFECC", // ain
+			"\u063A\uFECE\uFECF\uFED0", // ghain
+			"\u0641\uFED2\uFED3\uFED4", // feh
+			"\u0642\uFED6\uFED7\uFED8", // qaf
+			"\u0643\uFEDA\uFEDB\uFEDC", // kaf
+			"\u0644\uFEDE\uFEDF\uFEE0", // lam
+			"\u0645\uFEE2\uFEE3\uFEE4", // meem
+			"\u0646\uFEE6\uFEE7\uFEE8", // noon
+			"\u0647\uFEEA\uFEEB\uFEEC", // heh
+			"\u0648\uFEEE\0\0", // waw
+			"\u0649\uFEF0\0\0", // alef maksura
+			"\u064A\uFEF2\uFEF3\uFEF4", // yeh
+			"\u067E\uFB57\uFB58\uFB59", // peh
+			"\u0686\uFB7B\uFB7C\uFB7D", // tcheh
+			"\u0698\uFB8B\0\0", // jeh
+			"\u06A9\uFB8F\uFB90\uFB91", // keheh
+			"\u06AF\uFB93\uFB94\uFB95", // gaf
+			"\u06CC\uFBFD\uFBFE\uFBFF", // farsi yeh
 		};
 
 		// Alef variant after lam: the ligature's isolated and final forms.
@@ -107,13 +108,13 @@ namespace ArabicSupport
 		private static bool JoinsNext(char c)
 		{
 			string forms;
-			return c == Tatweel || (Forms.TryGetValue(c, out forms) && forms[3] != '\0');
+			return c == Tatweel || (Forms.TryGetValue(c, out forms) && forms[2] != '\0');
 		}
 
 		private static bool JoinsPrevious(char c)
 		{
 			string forms;
-			return c == Tatweel || (Forms.TryGetValue(c, out forms) && forms[2] != '\0');
+			return c == Tatweel || (Forms.TryGetValue(c, out forms) && forms[1] != '\0');
 		}
 
 		// The nearest index before/after i that is not a tashkeel mark, or -1.
@@ -160,7 +161,7 @@ namespace ArabicSupport
 				{
 					int prev = Neighbour(line, i, -1);
 					int next = Neighbour(line, i, 1);
-					bool joinPrev = prev >= 0 && JoinsNext(line[prev]) && forms[2] != '\0';
+					bool joinPrev = prev >= 0 && JoinsNext(line[prev]) && forms[1] != '\0';
 					string ligature;
 					if (c == Lam && next >= 0 && LamAlef.TryGetValue(line[next], out ligature))
 					{
@@ -174,19 +175,19 @@ namespace ArabicSupport
 						i = next;
 						continue;
 					}
-					bool joinNext = next >= 0 && JoinsPrevious(line[next]) && forms[3] != '\0';
+					bool joinNext = next >= 0 && JoinsPrevious(line[next]) && forms[2] != '\0';
 					char shaped = c;
-					if (joinPrev && joinNext && forms[4] != '\0')
+					if (joinPrev && joinNext && forms[3] != '\0')
 					{
-						shaped = forms[4];
+						shaped = forms[3];
 					}
 					else if (joinPrev)
 					{
-						shaped = forms[2];
+						shaped = forms[1];
 					}
 					else if (joinNext)
 					{
-						shaped = forms[3];
+						shaped = forms[2];
 					}
 					units.Add(shaped.ToString());
 					types.Add(R);
