@@ -111,6 +111,7 @@ namespace HotUpdate
                 }
 
                 m_serverInfo = UnityEngine.JsonUtility.FromJson<ServerGateInfo>(www.text);
+                www.Dispose();
                 // Checks run in this order: server closed, engine too old, maintenance. The first
                 // one that applies reports its status and stops the flow.
                 if (m_serverInfo.isCloseGameServer())
@@ -360,11 +361,11 @@ namespace HotUpdate
 
         private IEnumerator InitLoadWebServerFolderManifest()
         {
-            // The server manifest is required; failing to fetch it stops the flow with "netError".
+            // The server manifest is required; failing to fetch or parse it stops the flow with "netError".
             string url = Singleton<HotUpdateConfig>.Instance.GetDownLoadPathByServerInfo(m_serverInfo) + "/version.xml";
             UnityEngine.WWW www = new UnityEngine.WWW(url);
             yield return www;
-            if (www.isDone && !string.IsNullOrEmpty(www.error))
+            if ((www.isDone && !string.IsNullOrEmpty(www.error)) || !m_webServerManifest.LoadFromString(www.text))
             {
                 m_stop = true;
                 if (m_callback != null)
@@ -374,7 +375,6 @@ namespace HotUpdate
                 www.Dispose();
                 yield break;
             }
-            m_webServerManifest.LoadFromString(www.text);
             //缓存下本地URL文件，方便读取.
 
             if (m_webServerManifest.version > m_streamingManifest.version)

@@ -29,6 +29,7 @@ namespace HotUpdate
 			else
 			{
 				m_useExternalStore = false;
+				www.Dispose();
 				return;
 			}
 		   www.Dispose();

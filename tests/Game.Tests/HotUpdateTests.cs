@@ -145,6 +145,8 @@ end)";
 		Host.Reset();
 		Gate(22);
 		Assert.Equal("netError;", Run());
+		m_files[Dir + "version.xml"] = Encoding.UTF8.GetBytes("not a manifest");
+		Assert.Equal("netError;", Run());
 		m_files[Dir + "version.xml"] = Manifest(22, ("extra.lua", Bundle("extra.lua", "return 1")));
 		Assert.Equal("downLoadFile 1 1;netError;", Run());
 		m_files[Dir + "extra.lua.unity3d"] = Bundle("extra.lua", "return 2");
