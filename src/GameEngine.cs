@@ -23,6 +23,7 @@ public class GameEngine : MonoBehaviour
     static LuaNetworkMsg m_luaNetworkMsg = null;
 
     public static LuaEnv m_luaEnv;
+    static LuaEnv m_oldLuaEnv;
 
     [CSharpCallLua]
     public delegate void LuaTouchEvent(float x, float y, float z, GameObject hited);
@@ -123,6 +124,13 @@ public class GameEngine : MonoBehaviour
 
     void Update()
     {
+        // A state that ClearAll dropped is closed here, outside any call that its Lua is making.
+        if (m_oldLuaEnv != null)
+        {
+            m_oldLuaEnv.Dispose();
+            m_oldLuaEnv = null;
+        }
+
         // Restart countdown: with 5 set, five frames are skipped and the sixth rebuilds Lua and
         // touch. The counter then ends at -1.
         if (m_restartFrame >= 0)
@@ -175,7 +183,7 @@ public class GameEngine : MonoBehaviour
         Network.CConnectionMgr_closeConnection();
 
         // Every Lua-bound delegate is dropped together with the state, so no handler from the old
-        // state runs after a restart.
+        // state runs after a restart. The state itself is closed by the next Update.
         m_luaNetworkMsg = null;
         m_luaUpdate = null;
         m_onTouchPress = null;
@@ -184,6 +192,7 @@ public class GameEngine : MonoBehaviour
         m_luaGetText = null;
         m_onTouchHold = null;
         m_onBackKey = null;
+        m_oldLuaEnv = m_luaEnv ?? m_oldLuaEnv;
         m_luaEnv = null;
     }
 

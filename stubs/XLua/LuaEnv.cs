@@ -114,6 +114,15 @@ namespace XLua
 			throw new LuaException(err == null ? "unknown Lua error" : err.ToString());
 		}
 
+		// Closes the state (its userdata are collected first) and takes its translator out of the
+		// pool. Not to be called from a C# function that this state's Lua is running.
+		public void Dispose()
+		{
+			IntPtr state = L;
+			lua.Dispose();
+			ObjectTranslatorPool.Instance.Remove(state);
+		}
+
 		// One step of the incremental collector; references dropped by collected LuaBase objects are
 		// released here, on the Lua thread.
 		public void Tick()

@@ -25,6 +25,12 @@ namespace XLua
 				translators[L] = translator;
 		}
 
+		internal void Remove(IntPtr L)
+		{
+			lock (translators)
+				translators.Remove(L);
+		}
+
 		// A coroutine's state maps to its main state (registry slot LUA_RIDX_MAINTHREAD).
 		public ObjectTranslator Find(IntPtr L)
 		{

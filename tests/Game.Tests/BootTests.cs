@@ -80,14 +80,15 @@ function OnNetworkMsg(m, c, r) rec('net', m, c, tostring(r)) end";
 		Assert.Null(GameEngine.GetLuaEnv());
 		Assert.Equal(string.Empty, GameEngine.GetText("k"));
 		GameEngine.OnNetworkMsg("lost", 1, false);
+		Assert.Equal("update 0;net hello 7 true;", Log(env));
 		for (int i = 0; i < 5; i++) Host.Frame();
 		Assert.Null(GameEngine.GetLuaEnv());
+		Assert.Equal(IntPtr.Zero, env.L); // the old state is closed
 		Host.Frame();
 		LuaEnv again = GameEngine.GetLuaEnv();
 		Assert.Equal(3.6f, Camera.main.orthographicSize, 3);
 		Assert.Equal("text:k", GameEngine.GetText("k"));
 		GameEngine.OnNetworkMsg("again", 2, false);
-		Assert.Equal("update 0;net hello 7 true;", Log(env));
 		Assert.Equal("net again 2 false;", Log(again));
 		UnityEngine.Object.Destroy(GameObject.Find("Game"));
 		Assert.Null(GameEngine.GetLuaEnv());
