@@ -128,14 +128,15 @@ public class TouchMgr : MonoBehaviour {
 	
 	/// <summary>
 	/// Disables UI raycasts for f seconds, and Update blocks map touches for the same time. A value
-	/// of 0 or less only clears the countdown and leaves the raycaster as it is.
+	/// of 0 or less clears the countdown; if a lock was counting down, the raycaster is enabled again.
 	/// </summary>
 	public static void LockAllTouch(float f){
+		bool endsLock = f<=0 && lockTouchLeaveTime>0;
 		lockTouchLeaveTime =f;
-		if(f>0){
+		if(f>0 || endsLock){
 			GameObject canvasObj = GameObject.Find("Game/Canvas");
 			if(canvasObj!=null){
-				canvasObj.GetComponent<GraphicRaycaster>().enabled=false;
+				canvasObj.GetComponent<GraphicRaycaster>().enabled=endsLock;
 			}
 		}
 	}
@@ -161,8 +162,13 @@ public class TouchMgr : MonoBehaviour {
 		Touch t = Input.GetTouch(0);
 		b = EventSystem.current.IsPointerOverGameObject (t.fingerId);
 		
-		GameObject obj = EventSystem.current.currentSelectedGameObject;
-		// Touches on registered ignore objects are not treated as UI, so the map still gets them.
+		// Touches on registered ignore objects (the topmost UI object under the finger) are not
+		// treated as UI, so the map still gets them.
+		PointerEventData pointer = new PointerEventData(EventSystem.current);
+		pointer.position = t.position;
+		List<RaycastResult> hits = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(pointer, hits);
+		GameObject obj = hits.Count > 0 ? hits[0].gameObject : null;
 		foreach (GameObject ignoreTouchObj in _ignoreTouchUIObjects) {
 			if(ignoreTouchObj == obj){
 				b = false;
@@ -644,6 +650,7 @@ public class TouchMgr_perspective : MonoBehaviour {
 			_lastPostion = Input.mousePosition;
 			_isMouseMoved = false;
 			_touchs.Clear();
+			_autoMoveSpeed = Vector2.zero;
 			
 			Vector3 worldPosition = GetTouchPositionWorld(); //World position out of map coordonate
 			
@@ -731,6 +738,8 @@ public class TouchMgr_perspective : MonoBehaviour {
 				if (f > 0) { //big/zoom in
 					Zoom (_cameraZSpeed);
 				}
+				// A pinch ends the press, so the finger left after it cannot pan from a stale position.
+				_isMousePressed = false;
 			}
 		}
 		// The pinch ends only when every finger is lifted, unlike the orthographic version.

@@ -1,15 +1,27 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: which UI graphic a pointer is over (see the
-// screen rect convention in UI.cs). A touch's pointer id is its fingerId. The pointer test also
-// selects: currentSelectedGameObject becomes the graphic's object under the last tested
-// pointer, or null when no graphic takes it.
+// Stand-in for UnityEngine.EventSystems (EventSystem, PointerEventData, RaycastResult): which UI
+// graphic a pointer is over (see the screen rect convention in UI.cs). A touch's pointer id is its
+// fingerId.
+using System.Collections.Generic;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
+	public class PointerEventData
+	{
+		public PointerEventData(EventSystem eventSystem)
+		{
+		}
+
+		public Vector2 position { get; set; }
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject { get; set; }
+	}
+
 	public class EventSystem : MonoBehaviour
 	{
-		public GameObject currentSelectedGameObject { get; private set; }
-
 		/// <summary>The first enabled EventSystem on an active object in the scene, or null.</summary>
 		public static EventSystem current
 		{
@@ -34,9 +46,16 @@ namespace UnityEngine.EventSystems
 				if (t.fingerId == pointerId)
 					pos = t.position;
 			}
-			Graphic g = Graphic.Hit(new Vector2(pos.x, pos.y));
-			currentSelectedGameObject = g != null ? g.gameObject : null;
-			return g != null;
+			return Graphic.Hit(new Vector2(pos.x, pos.y)) != null;
+		}
+
+		/// <summary>The graphic under the pointer's position: the topmost one only, all that its caller reads.</summary>
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+		{
+			raycastResults.Clear();
+			Graphic g = Graphic.Hit(eventData.position);
+			if (g != null)
+				raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
 		}
 	}
 }

@@ -191,6 +191,9 @@ OnTouchPress, OnTouchMove, OnTouchRelease, OnTouchHold = rec('press'), rec('move
 		Assert.True(raycaster.enabled);
 		Tap(500, 500);
 		Assert.Equal("press:nil;release:nil;", Seen(env));
+		TouchMgr.LockAllTouch(0.5f);
+		TouchMgr.LockAllTouch(0); // ended early
+		Assert.True(raycaster.enabled);
 	}
 
 	[Fact]
@@ -268,6 +271,14 @@ OnTouchPress, OnTouchMove, OnTouchRelease, OnTouchHold = rec('press'), rec('move
 			Frame((0, TouchPhase.Moved, 370 - i, 360), (1, TouchPhase.Moved, 630 + i, 360));
 		}
 		Assert.Equal(z0 / 2, Cam.z, 4);
+		// The finger left after a pinch does not pan from where it pressed.
+		Host.Frame();
+		Frame((0, TouchPhase.Began, 600, 300));
+		Frame((0, TouchPhase.Stationary, 600, 300), (1, TouchPhase.Began, 700, 300));
+		Frame((0, TouchPhase.Moved, 590, 300), (1, TouchPhase.Moved, 710, 300));
+		Vector3 pinched = Cam;
+		Frame((0, TouchPhase.Moved, 400, 300));
+		Assert.Equal(pinched, Cam);
 	}
 
 	// Fault: the perspective press did not clear the drag samples, so an earlier drag steered the next fling.
