@@ -37,5 +37,6 @@ public class HttpMsg : MonoBehaviour
         request.SetRequestHeader("Content-Type", "application/json");
         yield return request.SendWebRequest();
         Debug.Log("Status Code: " + request.responseCode + request.downloadHandler.text);
+        request.Dispose();
     }
 }

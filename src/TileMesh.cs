@@ -149,8 +149,11 @@ public class TileMesh : MonoBehaviour
             }
         }
 
-        // A fresh mesh replaces whatever the filter held, and the grid then draws as one mesh.
+        // A fresh mesh replaces whatever the filter held, and the grid then draws as one mesh. The
+        // replaced mesh and the template are destroyed, so rebuilds do not pile up meshes.
+        Destroy(transform.GetComponent<MeshFilter>().mesh);
         transform.GetComponent<MeshFilter>().mesh = new Mesh();
         transform.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
+        Destroy(metric);
     }
 }

@@ -94,9 +94,9 @@ public class XiaomiLogin : MonoBehaviour {
         {
 		    UnityEngine.Debug.Log(string.Format("Login successful: userId {0}, channel {1}",
 				    userInfo.userId, userInfo.channel));
-            // The null check lets the handler table leave out OnLoginSuccess; the login is then
-            // only logged.
-            LuaFunction function = s_loginHander.Get<LuaFunction>("OnLoginSuccess");
+            // The null checks let the handler table leave out OnLoginSuccess, or be gone with the
+            // destroyed component; the login is then only logged.
+            LuaFunction function = s_loginHander == null ? null : s_loginHander.Get<LuaFunction>("OnLoginSuccess");
             if (function != null) function.Action(userInfo.userId);
         }
 

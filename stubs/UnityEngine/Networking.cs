@@ -69,6 +69,13 @@ namespace UnityEngine.Networking
 			m_headers.Add(new KeyValuePair<string, string>(name, value));
 		}
 
+		// Lets go of the handlers and their buffers.
+		public void Dispose()
+		{
+			uploadHandler = null;
+			downloadHandler = null;
+		}
+
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			if (m_operation == null)
