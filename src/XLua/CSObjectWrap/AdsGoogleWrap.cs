@@ -19,17 +19,17 @@ namespace XLua.CSObjectWrap
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Utils.BeginObjectRegister(typeof(AdsGoogle), L, translator, 0, 11, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "Start", _m_Start);
-            Utils.RegisterFunc(L, -3, "Update", _m_Update);
-            Utils.RegisterFunc(L, -3, "RequestRewardBasedVideo", _m_RequestRewardBasedVideo);
-            Utils.RegisterFunc(L, -3, "ShowVideoAds", _m_ShowVideoAds);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoLoaded", _m_HandleRewardBasedVideoLoaded);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoFailedToLoad", _m_HandleRewardBasedVideoFailedToLoad);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoOpened", _m_HandleRewardBasedVideoOpened);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoStarted", _m_HandleRewardBasedVideoStarted);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoClosed", _m_HandleRewardBasedVideoClosed);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoRewarded", _m_HandleRewardBasedVideoRewarded);
-            Utils.RegisterFunc(L, -3, "HandleRewardBasedVideoLeftApplication", _m_HandleRewardBasedVideoLeftApplication);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Start", _m_Start);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Update", _m_Update);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RequestRewardBasedVideo", _m_RequestRewardBasedVideo);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShowVideoAds", _m_ShowVideoAds);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoLoaded", _m_HandleRewardBasedVideoLoaded);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoFailedToLoad", _m_HandleRewardBasedVideoFailedToLoad);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoOpened", _m_HandleRewardBasedVideoOpened);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoStarted", _m_HandleRewardBasedVideoStarted);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoClosed", _m_HandleRewardBasedVideoClosed);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoRewarded", _m_HandleRewardBasedVideoRewarded);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleRewardBasedVideoLeftApplication", _m_HandleRewardBasedVideoLeftApplication);
             
 			Utils.EndObjectRegister(typeof(AdsGoogle), L, translator, null, null, null, null, null);
 

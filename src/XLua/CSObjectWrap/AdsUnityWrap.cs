@@ -19,11 +19,11 @@ namespace XLua.CSObjectWrap
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Utils.BeginObjectRegister(typeof(AdsUnity), L, translator, 0, 1, 2, 2, -1);
-            Utils.RegisterFunc(L, -3, "ShowVideoAds", _m_ShowVideoAds);
-            Utils.RegisterFunc(L, -2, "adsBlock", _g_get_adsBlock);
-            Utils.RegisterFunc(L, -2, "placementId", _g_get_placementId);
-            Utils.RegisterFunc(L, -1, "adsBlock", _s_set_adsBlock);
-            Utils.RegisterFunc(L, -1, "placementId", _s_set_placementId);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShowVideoAds", _m_ShowVideoAds);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "adsBlock", _g_get_adsBlock);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "placementId", _g_get_placementId);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "adsBlock", _s_set_adsBlock);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "placementId", _s_set_placementId);
             
 			Utils.EndObjectRegister(typeof(AdsUnity), L, translator, null, null, null, null, null);
 

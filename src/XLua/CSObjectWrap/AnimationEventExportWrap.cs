@@ -19,9 +19,9 @@ namespace XLua.CSObjectWrap
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Utils.BeginObjectRegister(typeof(AnimationEventExport), L, translator, 0, 3, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "Disappear", _m_Disappear);
-            Utils.RegisterFunc(L, -3, "SetHander", _m_SetHander);
-            Utils.RegisterFunc(L, -3, "EventProxy", _m_EventProxy);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Disappear", _m_Disappear);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetHander", _m_SetHander);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "EventProxy", _m_EventProxy);
             
 			Utils.EndObjectRegister(typeof(AnimationEventExport), L, translator, null, null, null, null, null);
 

@@ -19,9 +19,9 @@ namespace XLua.CSObjectWrap
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Utils.BeginObjectRegister(typeof(AnimationHelperChef), L, translator, 0, 3, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "Play", _m_Play);
-            Utils.RegisterFunc(L, -3, "SetState", _m_SetState);
-            Utils.RegisterFunc(L, -3, "OnAnimationPlayFinish", _m_OnAnimationPlayFinish);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Play", _m_Play);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetState", _m_SetState);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnAnimationPlayFinish", _m_OnAnimationPlayFinish);
             
 			Utils.EndObjectRegister(typeof(AnimationHelperChef), L, translator, null, null, null, null, null);
 

@@ -19,8 +19,8 @@ namespace XLua.CSObjectWrap
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Utils.BeginObjectRegister(typeof(AnimationHelperCustomer), L, translator, 0, 2, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "Play", _m_Play);
-            Utils.RegisterFunc(L, -3, "OnAnimationPlayFinish", _m_OnAnimationPlayFinish);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Play", _m_Play);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnAnimationPlayFinish", _m_OnAnimationPlayFinish);
             
 			Utils.EndObjectRegister(typeof(AnimationHelperCustomer), L, translator, null, null, null, null, null);
 

@@ -24,7 +24,7 @@ namespace XLua.CSObjectWrap
 			    null, null, null);
 
 			// The 1 counts the single class field registered below, UnderlyingSystemType.
-			Utils.BeginClassRegister(typeof(FooExtension), L, _consturct__Instantiate, 1, 0, 0);
+			Utils.BeginClassRegister(typeof(FooExtension), L, __CreateInstance, 1, 0, 0);
 			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(FooExtension));
 			
 			Utils.EndClassRegister(typeof(FooExtension), L, translator);
@@ -34,7 +34,7 @@ namespace XLua.CSObjectWrap
 		/// Calling FooExtension() from Lua always raises a Lua error.
 		/// </summary>
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
-		static int _consturct__Instantiate(RealStatePtr L)
+		static int __CreateInstance(RealStatePtr L)
 		{
 			try {
                 return LuaAPI.luaL_error(L, "FooExtension does not have a constructor!");

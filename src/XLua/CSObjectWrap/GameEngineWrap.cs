@@ -31,7 +31,7 @@ namespace XLua.CSObjectWrap
 
 			// 12 class fields are the 11 static functions plus UnderlyingSystemType. The two 1s
 			// count the m_luaEnv getter and setter below.
-			Utils.BeginClassRegister(typeof(GameEngine), L, _consturct__Instantiate, 12, 1, 1);
+			Utils.BeginClassRegister(typeof(GameEngine), L, __CreateInstance, 12, 1, 1);
 			
 			
 			// These live on the class table, so Lua calls them with a dot, as in
@@ -64,7 +64,7 @@ namespace XLua.CSObjectWrap
 		/// number of values left for Lua.
 		/// </summary>
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
-		static int _consturct__Instantiate(RealStatePtr L)
+		static int __CreateInstance(RealStatePtr L)
 		{
 			try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);

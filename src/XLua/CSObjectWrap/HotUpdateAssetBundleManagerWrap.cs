@@ -24,7 +24,7 @@ namespace XLua.CSObjectWrap
 			    null, null, null);
 
 			// 3 class fields are the two functions plus UnderlyingSystemType.
-			Utils.BeginClassRegister(typeof(HotUpdate.AssetBundleManager), L, _consturct__Instantiate, 3, 0, 0);
+			Utils.BeginClassRegister(typeof(HotUpdate.AssetBundleManager), L, __CreateInstance, 3, 0, 0);
 			
 			
 			Utils.RegisterFunc(L, Utils.CLS_IDX, "UseExternalStoreResource", _m_UseExternalStoreResource_xlua_st_);
@@ -39,7 +39,7 @@ namespace XLua.CSObjectWrap
 		/// Calling the class table from Lua always raises a Lua error.
 		/// </summary>
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
-		static int _consturct__Instantiate(RealStatePtr L)
+		static int __CreateInstance(RealStatePtr L)
 		{
 			try {
                 return LuaAPI.luaL_error(L, "HotUpdate.AssetBundleManager does not have a constructor!");

@@ -18,29 +18,29 @@ namespace XLua.CSObjectWrap
 
             // Index -2 is the instance getter table prepared by BeginObjectRegister, so these
             // names become readable fields on a SpriteGlow userdata in Lua.
-            Utils.RegisterFunc(L, -2, "Renderer", _g_get_Renderer);
-            Utils.RegisterFunc(L, -2, "GlowColor", _g_get_GlowColor);
-            Utils.RegisterFunc(L, -2, "GlowBrightness", _g_get_GlowBrightness);
-            Utils.RegisterFunc(L, -2, "OutlineWidth", _g_get_OutlineWidth);
-            Utils.RegisterFunc(L, -2, "AlphaThreshold", _g_get_AlphaThreshold);
-            Utils.RegisterFunc(L, -2, "DrawOutside", _g_get_DrawOutside);
-            Utils.RegisterFunc(L, -2, "EnableInstancing", _g_get_EnableInstancing);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "Renderer", _g_get_Renderer);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "GlowColor", _g_get_GlowColor);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "GlowBrightness", _g_get_GlowBrightness);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "OutlineWidth", _g_get_OutlineWidth);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "AlphaThreshold", _g_get_AlphaThreshold);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "DrawOutside", _g_get_DrawOutside);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "EnableInstancing", _g_get_EnableInstancing);
 
             // Index -1 is the setter table. Renderer is left out, so Lua can read it but cannot
             // assign it.
-            Utils.RegisterFunc(L, -1, "GlowColor", _s_set_GlowColor);
-            Utils.RegisterFunc(L, -1, "GlowBrightness", _s_set_GlowBrightness);
-            Utils.RegisterFunc(L, -1, "OutlineWidth", _s_set_OutlineWidth);
-            Utils.RegisterFunc(L, -1, "AlphaThreshold", _s_set_AlphaThreshold);
-            Utils.RegisterFunc(L, -1, "DrawOutside", _s_set_DrawOutside);
-            Utils.RegisterFunc(L, -1, "EnableInstancing", _s_set_EnableInstancing);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "GlowColor", _s_set_GlowColor);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "GlowBrightness", _s_set_GlowBrightness);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "OutlineWidth", _s_set_OutlineWidth);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "AlphaThreshold", _s_set_AlphaThreshold);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "DrawOutside", _s_set_DrawOutside);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "EnableInstancing", _s_set_EnableInstancing);
             Utils.EndObjectRegister(typeof(SpriteGlow), L, translator, null, null, null, null, null);
 
             // The class table gets one field, UnderlyingSystemType, and __CreateInstance, which
             // runs when Lua calls the class.
             Utils.BeginClassRegister(typeof(SpriteGlow), L, __CreateInstance, 1, 0, 0);
             // Index -4 is the class field table once BeginClassRegister has pushed its tables.
-            Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(SpriteGlow));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(SpriteGlow));
 
             Utils.EndClassRegister(typeof(SpriteGlow), L, translator);
         }

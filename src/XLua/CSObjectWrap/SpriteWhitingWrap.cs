@@ -14,13 +14,13 @@ namespace XLua.CSObjectWrap
             Utils.BeginObjectRegister(typeof(SpriteWhiting), L, translator, 0, 3, 0, 0);
             // Index -3 is the method table. These names become callable as obj:ChangeWhite(n),
             // obj:Stop() and obj:Play().
-            Utils.RegisterFunc(L, -3, "ChangeWhite", _m_ChangeWhite);
-            Utils.RegisterFunc(L, -3, "Stop", _m_Stop);
-            Utils.RegisterFunc(L, -3, "Play", _m_Play);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ChangeWhite", _m_ChangeWhite);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Stop", _m_Stop);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Play", _m_Play);
             Utils.EndObjectRegister(typeof(SpriteWhiting), L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(typeof(SpriteWhiting), L, __CreateInstance, 1, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(SpriteWhiting));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(SpriteWhiting));
 
             Utils.EndClassRegister(typeof(SpriteWhiting), L, translator);
         }

@@ -19,7 +19,7 @@ namespace XLua.CSObjectWrap
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             // Registers __CreateInstance as the constructor for the class table.
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(UnityEngine.WaitForSeconds));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(UnityEngine.WaitForSeconds));
 
             Utils.EndClassRegister(type, L, translator);
         }

@@ -17,15 +17,15 @@ public class AppsFlyerMgrWrap {
         // The 5 is the number of instance methods registered below. Keep it in step when adding or
         // removing one.
         Utils.BeginObjectRegister(type, L, translator, 0, 5, 0, 0, -1);
-        Utils.RegisterFunc(L, -3, "LevelAchieved", (XLua.LuaDLL.lua_CSFunction)_m_LevelAchieved);
-        Utils.RegisterFunc(L, -3, "Purchase", (XLua.LuaDLL.lua_CSFunction)_m_Purchase);
-        Utils.RegisterFunc(L, -3, "Login", (XLua.LuaDLL.lua_CSFunction)_m_Login);
-        Utils.RegisterFunc(L, -3, "GuideStep", (XLua.LuaDLL.lua_CSFunction)_m_GuideStep);
-        Utils.RegisterFunc(L, -3, "ObtainChef", (XLua.LuaDLL.lua_CSFunction)_m_ObtainChef);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "LevelAchieved", _m_LevelAchieved);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "Purchase", _m_Purchase);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "Login", _m_Login);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "GuideStep", _m_GuideStep);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "ObtainChef", _m_ObtainChef);
         Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
         // The 1 counts the single class field registered next, UnderlyingSystemType.
         Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
-        Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(AppsFlyerMgr));
+        Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(AppsFlyerMgr));
         Utils.EndClassRegister(type, L, translator);
     }
 
@@ -198,11 +198,11 @@ public class ButtonBatchColorWrap {
         ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
         System.Type type = typeof(ButtonBatchColor);
         Utils.BeginObjectRegister(type, L, translator, 0, 2, 0, 0, -1);
-        Utils.RegisterFunc(L, -3, "Gray", (XLua.LuaDLL.lua_CSFunction)_m_Gray);
-        Utils.RegisterFunc(L, -3, "Normal", (XLua.LuaDLL.lua_CSFunction)_m_Normal);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "Gray", _m_Gray);
+        Utils.RegisterFunc(L, Utils.METHOD_IDX, "Normal", _m_Normal);
         Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
         Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
-        Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(ButtonBatchColor));
+        Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(ButtonBatchColor));
         Utils.EndClassRegister(type, L, translator);
     }
 
