@@ -233,15 +233,15 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
         }
 
         this.m_idResMap.Add(id, null);
-        string text = Singleton<HotUpdateConfig>.Instance.externalStorePath + "/fbprofile/" + id;
-        if (File.Exists(text))
+        string path = Singleton<HotUpdateConfig>.Instance.externalStorePath + "/fbprofile/" + id;
+        if (File.Exists(path))
         {
-            FileInfo fileInfo = new FileInfo(text);
+            FileInfo fileInfo = new FileInfo(path);
             // A cached file older than 18000 seconds (5 hours) is deleted and fetched again. For
             // example, a file written at 10:00 is reused until 15:00.
             if (fileInfo.LastWriteTime.AddSeconds(18000.0).CompareTo(DateTime.Now) < 0)
             {
-                File.Delete(text);
+                File.Delete(path);
                 this.loadPictureFromAPI(id);
             }
             else
@@ -260,8 +260,8 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
     private void loadPictureFromAPI(string id)
     {
         // Asks for a 128x128 square picture, which matches the 128 by 128 sprite rect used below.
-        string text = "/" + id + "/picture?type=square&height=128&width=128";
-        FB.API(text, HttpMethod.GET, delegate(IGraphResult result)
+        string query = "/" + id + "/picture?type=square&height=128&width=128";
+        FB.API(query, HttpMethod.GET, delegate(IGraphResult result)
         {
             if (string.IsNullOrEmpty(result.Error))
             {
@@ -283,15 +283,8 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
             }
             else
             {
-                Debug.Log(string.Concat(new object[]
-                {
-                    "==== failed:",
-                    id,
-                    " ",
-                    result.RawResult,
-                    "  ",
-                    string.Format("/{0}/picture?type=square&height=128&width=128", id)
-                }));
+                Debug.Log("==== failed:" + id + " " + result.RawResult + "  " +
+                    string.Format("/{0}/picture?type=square&height=128&width=128", id));
                 if (this.m_idResMap.ContainsKey(id))
                 {
                     this.m_idResMap.Remove(id);
@@ -331,11 +324,9 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
 
     public void GameRequest(string strContent, string strTitle, LuaFunction onScuess)
     {
-        string p = strContent;
-        string t = strTitle;
         // The callback receives code 0 when there is no error and 1 otherwise, followed by the
         // error text.
-        FB.AppRequest(p, null, null, null, null, string.Empty, t, delegate(IAppRequestResult result)
+        FB.AppRequest(strContent, null, null, null, null, string.Empty, strTitle, delegate(IAppRequestResult result)
         {
             if (string.IsNullOrEmpty(result.Error))
             {

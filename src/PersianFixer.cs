@@ -19,39 +19,39 @@ public static class PersianFixerExtension
             return str;
         }
 
-        string text = ArabicFixer.Fix(str.Replace("ی", "ي").Replace("ک", "ك"), false, transNum);
-        string text2 = string.Empty;
-        for (int i = 0; i < text.Length; i++)
+        string shaped = ArabicFixer.Fix(str.Replace("ی", "ي").Replace("ک", "ك"), false, transNum);
+        string result = string.Empty;
+        for (int i = 0; i < shaped.Length; i++)
         {
             // U+FE83 is a presentation form of alef with hamza above. It is replaced with alef
             // with madda.
-            if (text[i] == '\uFE83')
+            if (shaped[i] == '\uFE83')
             {
-                text2 += "آ";
+                result += "آ";
             }
-            else if (text[i] == '\u0643')
+            else if (shaped[i] == '\u0643')
             {
-                text2 += "ک";
+                result += "ک";
             }
-            else if (text[i] == '\uFEDA')
+            else if (shaped[i] == '\uFEDA')
             {
-                text2 += "ﮏ";
+                result += "ﮏ";
             }
-            else if (text[i] == '\uFEF2')
+            else if (shaped[i] == '\uFEF2')
             {
-                text2 += "ﯽ";
+                result += "ﯽ";
             }
-            else if (text[i] == '\u064A')
+            else if (shaped[i] == '\u064A')
             {
-                text2 += "ی";
+                result += "ی";
             }
             else
             {
-                text2 += text[i];
+                result += shaped[i];
             }
         }
 
-        return text2;
+        return result;
     }
 }
 
@@ -100,27 +100,27 @@ public class PersianText : UIBehaviour
         // Lines are worked out from the raw text before shaping, and an explicit newline is
         // inserted at each wrap, so the wrapping stays fixed after the characters are reordered.
         this.predictGen.Populate(this._rawText, this.textComp.GetGenerationSettings(this.textComp.rectTransform.rect.size));
-        string text2 = string.Empty;
-        List<UILineInfo> list = (List<UILineInfo>)this.predictGen.lines;
-        for (int i = 0; i < list.Count; i++)
+        string wrapped = string.Empty;
+        IList<UILineInfo> lines = this.predictGen.lines;
+        for (int i = 0; i < lines.Count; i++)
         {
-            if (i < list.Count - 1)
+            if (i < lines.Count - 1)
             {
-                text2 += this._rawText.Substring(list[i].startCharIdx, list[i + 1].startCharIdx - list[i].startCharIdx);
-                if (text2.Length > 0 && text2[text2.Length - 1] != '\n' && text2[text2.Length - 1] != '\r')
+                wrapped += this._rawText.Substring(lines[i].startCharIdx, lines[i + 1].startCharIdx - lines[i].startCharIdx);
+                if (wrapped.Length > 0 && wrapped[wrapped.Length - 1] != '\n' && wrapped[wrapped.Length - 1] != '\r')
                 {
-                    text2 += '\n';
+                    wrapped += '\n';
                 }
             }
             else
             {
                 // The last line takes the rest of the text, so the full string is kept even when
                 // it ends without a newline.
-                text2 += this._rawText.Substring(list[i].startCharIdx);
+                wrapped += this._rawText.Substring(lines[i].startCharIdx);
             }
         }
 
-        this.textComp.text = text2.FixPersian(this.transNum);
+        this.textComp.text = wrapped.FixPersian(this.transNum);
     }
 
     protected override void OnRectTransformDimensionsChange()
