@@ -157,10 +157,10 @@ public class TouchMgr : MonoBehaviour {
 	}
 	
 	private bool isTouchOnUI(){
-		bool b = false;
+		bool isOnUI = false;
 		
 		Touch t = Input.GetTouch(0);
-		b = EventSystem.current.IsPointerOverGameObject (t.fingerId);
+		isOnUI = EventSystem.current.IsPointerOverGameObject (t.fingerId);
 		
 		// Touches on registered ignore objects (the topmost UI object under the finger) are not
 		// treated as UI, so the map still gets them.
@@ -171,16 +171,16 @@ public class TouchMgr : MonoBehaviour {
 		GameObject obj = hits.Count > 0 ? hits[0].gameObject : null;
 		foreach (GameObject ignoreTouchObj in _ignoreTouchUIObjects) {
 			if(ignoreTouchObj == obj){
-				b = false;
+				isOnUI = false;
 				break; 
 			}
 		}
 		// With a layer limit on, UI never blocks the touch, so the raycast against the layer
 		// decides.
-		if(b && _isLimiteTouchLayer) {
+		if(isOnUI && _isLimiteTouchLayer) {
 			return false;
 		}
-		return b;
+		return isOnUI;
 	}
 	
 	public static void SetIgnoreTouchUIObject(GameObject go){
@@ -322,7 +322,7 @@ public class TouchMgr : MonoBehaviour {
 				float f = lastDistance - curDistance;
 				lastDistance = curDistance;
 		 
-                Zoom(_cameraScaleSpeed * f * 0.01f);
+                Zoom(_cameraScaleSpeed * f * _piexl2Meter);
                 haveZoomThisTouch = true;
 			}
 		}
@@ -607,14 +607,14 @@ public class TouchMgr_perspective : MonoBehaviour {
 	}
 	
 	private bool isTouchOnUI(){
-		bool b = false;
+		bool isOnUI = false;
 
 		Touch t = Input.GetTouch(0);
-		b = EventSystem.current.IsPointerOverGameObject (t.fingerId);
-		if(b && _isLimiteTouchLayer) {
+		isOnUI = EventSystem.current.IsPointerOverGameObject (t.fingerId);
+		if(isOnUI && _isLimiteTouchLayer) {
 			return false;
 		}
-		return b;
+		return isOnUI;
 	}
 	
 	private Vector3 GetTouchPositionWorld()
@@ -902,8 +902,6 @@ public class UDIDMgr
 	
 	public static string GetUDID() 
 	{ 
-		string UDID = string.Empty; 
-		UDID = UnityEngine.SystemInfo.deviceUniqueIdentifier;
-		return UDID; 
+		return UnityEngine.SystemInfo.deviceUniqueIdentifier;
 	} 
 }
