@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using XLua;
 using Xunit;
 
-// Issue 8: billing through SDKMgr/IAPUnity, IAPBazaar and XiaomiLogin.ConfigureIAP, driven from Lua through the start.
+// Billing through SDKMgr/IAPUnity, IAPBazaar and XiaomiLogin.ConfigureIAP, driven from Lua through the start.
 public class BillingTests
 {
 	const string Shop = @"log = ''

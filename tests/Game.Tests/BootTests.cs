@@ -5,7 +5,7 @@ using UnityEngine;
 using XLua;
 using Xunit;
 
-// Issue 5: GameEngine hosting the encrypted boot script, through the start.
+// GameEngine hosting the encrypted boot script, through the start.
 public class BootTests
 {
 	const string Handlers = @"function rec(...) log = (log or '') .. table.concat({...}, ' ') .. ';' end

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using XLua;
 using Xunit;
 
-// Each job of the components that only the wrappers name, run from Lua through its wrapper after the start.
+// The components that only the wrappers name, each run from Lua through its wrapper after the start.
 public class ComponentTests
 {
 	static LuaEnv Start()

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine-side components' jobs, run through the host API on objects built here.
+// The engine-side components, run through the host API on objects built here.
 public class EngineTests
 {
 	static string Logged(Action run)

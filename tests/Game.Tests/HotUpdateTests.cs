@@ -16,7 +16,7 @@ using UnityEngine;
 using XLua;
 using Xunit;
 
-// Issue 6: the hot-update flow from Lua, against an HttpListener that the proxy points at.
+// The hot-update flow from Lua, against an HttpListener that the proxy points at.
 public class HotUpdateTests : IDisposable
 {
 	const string Check = @"log = ''

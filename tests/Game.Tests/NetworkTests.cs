@@ -11,7 +11,7 @@ using XLua;
 using Xunit;
 
 /// <summary>
-/// Jobs of Network (networkdll) and HttpMsg, started from Lua after the boot, against a TcpListener and an
+/// Network (networkdll) and HttpMsg, started from Lua after the boot, against a TcpListener and an
 /// HttpListener on 127.0.0.1. Lua's update pumps CConnectionMgr_updateNetMsg, as the game's would.
 /// </summary>
 public class NetworkTests

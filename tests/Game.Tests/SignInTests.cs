@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using XLua;
 using Xunit;
 
-// Issue 9: FaceBookMgr, SocialProfileLoader and XiaomiLogin.InitLogin, driven from Lua through the start.
+// FaceBookMgr, SocialProfileLoader and XiaomiLogin.InitLogin, driven from Lua through the start.
 public class SignInTests
 {
 	const string Lua = @"log = ''

@@ -5,7 +5,7 @@ using XLua;
 using Xunit;
 
 /// <summary>
-/// Issue 7: touches given through Host.SetTouches reach TouchMgr / TouchMgr_perspective in the boot scene; Lua
+/// Touches given through Host.SetTouches reach TouchMgr / TouchMgr_perspective in the boot scene; Lua
 /// records each event as "kind:hit;" in `seen` and its world position in `at`. Screen 1280x720, so after
 /// SetMapSize(0, 0, 2000, 1500) the orthographic camera rests at (6.4, 3.6, -10) and pixel p is world p/100.
 /// </summary>

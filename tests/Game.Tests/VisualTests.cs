@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using XLua;
 using Xunit;
 
-// The visual components' jobs: TileMesh and the animation helpers from Lua after the start,
+// The visual components: TileMesh and the animation helpers from Lua after the start,
 // PersianText and FixPersian from C# (they are not exposed to Lua).
 public class VisualTests
 {
