@@ -283,8 +283,7 @@ public class FaceBookMgr : MonoBehaviour, IThirdPartLogin
             }
             else
             {
-                Debug.Log("==== failed:" + id + " " + result.RawResult + "  " +
-                    string.Format("/{0}/picture?type=square&height=128&width=128", id));
+                Debug.Log("==== failed:" + id + " " + result.RawResult + "  " + query);
                 if (this.m_idResMap.ContainsKey(id))
                 {
                     this.m_idResMap.Remove(id);
